@@ -1,0 +1,13 @@
+// Controls of update_news.aspx that its code uses.
+public partial class admin_update_news
+{
+    protected global::System.Web.UI.WebControls.DropDownList DropDownList1;
+    protected global::System.Web.UI.WebControls.TextBox TextBox1;
+    protected global::System.Web.UI.WebControls.TextBox TextBox2;
+    protected global::System.Web.UI.WebControls.TextBox TextBox3;
+    protected global::System.Web.UI.WebControls.TextBox TextBox4;
+    protected global::FreeTextBoxControls.FreeTextBox FreeTextBox1;
+    protected global::System.Web.UI.WebControls.Image Image1;
+    protected global::System.Web.UI.WebControls.FileUpload FileUpload1;
+    protected global::System.Web.UI.WebControls.Label Label1;
+}

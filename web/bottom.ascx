@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="bottom" %>
+<p><%= access.web_name %></p>
