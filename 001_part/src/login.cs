@@ -43,7 +43,7 @@ public class login
     }
     public static void pd()
     {
-        if (System.Web.HttpContext.Current.Session["admin"] == null)
+        if (System.Web.HttpContext.Current.Session["uid"] == null)
         {
             System.Web.HttpContext.Current.Response.Write("<script>alert('对不起,你还没有登陆!'); this.location.href='login.aspx';</script>");
             // Ends the response so the rest of the page is not sent to a visitor without this

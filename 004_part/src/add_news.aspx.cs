@@ -81,10 +81,10 @@ public partial class admin_add_news : System.Web.UI.Page
 
                 if (str == ".jpg" || str == ".bmp" || str == ".png" || str == ".gif")//判断是否是指定的图片类型
                 {
-                    FileUpload1.SaveAs(Server.MapPath(@"~\Upload") + "\\" + filename); //上传图片
+                    FileUpload1.SaveAs(Server.MapPath("~/Upload") + "\\" + filename); //上传图片
                     TextBox4.Text = "Upload/" + filename;
                     Image1.ImageUrl = "~/Upload/" + filename;
-                    FreeTextBox1.Text = "<img src='/Upload/" + filename + "'>" + FreeTextBox1.Text;
+                    FreeTextBox1.Text = "<img src='/news/Upload/" + filename + "'>" + FreeTextBox1.Text;
                 }
                 else
                     Label1.Text = "不是图像文件！";//如果不是图片类型就提示

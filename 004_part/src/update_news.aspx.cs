@@ -105,13 +105,13 @@ public partial class admin_update_news : System.Web.UI.Page
                 if (str == ".jpg" || str == ".bmp" || str == ".png" || str == ".gif")//判断是否是指定的图片类型
                 {
 
-                    FileUpload1.SaveAs(Server.MapPath(@"~\Upload") + "\\" + filename); //上传图片
+                    FileUpload1.SaveAs(Server.MapPath("~/Upload") + "\\" + filename); //上传图片
                    //存放到跟目录的upload文件夹
-                    Label1.Text = "客户端路径：" + FileUpload1.PostedFile.FileName + "<br>文件名：" + System.IO.Path.GetFileName(FileUpload1.FileName) + "<br>文件扩展名：" + System.IO.Path.GetExtension(FileUpload1.FileName) + "<br>文件大小：" + (FileUpload1.PostedFile.ContentLength / 1024) + " KB<br>文件MIME类型：" + FileUpload1.PostedFile.ContentType + "<br>保存路径：" + Server.MapPath(@"~\Upload") + "\\" + filename;
+                    Label1.Text = "客户端路径：" + FileUpload1.PostedFile.FileName + "<br>文件名：" + System.IO.Path.GetFileName(FileUpload1.FileName) + "<br>文件扩展名：" + System.IO.Path.GetExtension(FileUpload1.FileName) + "<br>文件大小：" + (FileUpload1.PostedFile.ContentLength / 1024) + " KB<br>文件MIME类型：" + FileUpload1.PostedFile.ContentType + "<br>保存路径：" + Server.MapPath("~/Upload") + "\\" + filename;
                     TextBox4.Text = "Upload/" + filename;//把文件地址传到窗体显示
                     Image1.ImageUrl = "~/Upload/" + filename;//在图片控件中显示
                     //这上面实现了显示要修改的图片
-                    FreeTextBox1.Text = "<img src='~/news/Upload/" + filename + "'>" + FreeTextBox1.Text;//复制上传的图片到文本框
+                    FreeTextBox1.Text = "<img src='/news/Upload/" + filename + "'>" + FreeTextBox1.Text;//复制上传的图片到文本框
                 }
                 else
                     Label1.Text = "不是图像文件！";//如果不是图片类型就提示

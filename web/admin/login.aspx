@@ -1,0 +1,11 @@
+<%@ Page Language="C#" Inherits="admin_login" %>
+<html>
+<body>
+<form id="form1" runat="server">
+用户名 <asp:TextBox ID="TextBox1" runat="server" /><br />
+密码 <asp:TextBox ID="TextBox2" runat="server" TextMode="Password" /><br />
+验证码 <asp:TextBox ID="TextBox3" runat="server" /> <asp:Label ID="Label1" runat="server" /><br />
+<asp:Button ID="Button1" runat="server" Text="登录" OnClick="Button1_Click" />
+</form>
+</body>
+</html>
