@@ -37,11 +37,11 @@ public class AdminPages
         await browser.Post(new() { ["DropDownList1"] = type.ToString(), ["FreeTextBox1"] = "<b>untitled</b>", ["Button1"] = "提交" });
         Assert.EndsWith("/admin/add_news.aspx", browser.Url.ToString());
         Assert.Equal(0, Site.Exec("select count(*) from news where classid = @p0", type));
-        var html = await browser.Post(new() { ["DropDownList1"] = type.ToString(), ["TextBox1"] = "Added title", ["TextBox3"] = "Writer", ["FreeTextBox1"] = "<b>added body</b>", ["Button1"] = "提交" });
+        var html = await browser.Post(new() { ["DropDownList1"] = type.ToString(), ["TextBox1"] = "新闻标题", ["TextBox3"] = "Writer", ["FreeTextBox1"] = "<b>added body</b>", ["Button1"] = "提交" });
         Assert.EndsWith("/admin/main_manage.aspx", browser.Url.ToString());
-        Assert.Contains(">Added title<", html);
+        Assert.Contains(">新闻标题<", html);
         long id = Site.Exec("select id from news where classid = @p0", type);
-        Assert.Contains($"<a href=\"NewsShow.aspx?id={id}\">Added title</a>", await browser.Get($"news.aspx?id={type}"));
+        Assert.Contains($"<a href=\"NewsShow.aspx?id={id}\">新闻标题</a>", await browser.Get($"news.aspx?id={type}"));
         html = await browser.Get($"NewsShow.aspx?id={id}");
         Assert.Contains("<div><b>added body</b></div>", html);
         Assert.Contains("作者：Writer", html);
@@ -84,6 +84,7 @@ public class AdminPages
         long type = Site.AddCategory("Edited");
         long id = Site.AddNews(type, "Before edit");
         var browser = await LoggedIn();
+        Assert.StartsWith("<script>alert('ID传输错误！');location.href='main_manage.aspx';</script>", await browser.Get("admin/update_news.aspx?id=x"));
         var html = await browser.Get($"admin/update_news.aspx?id={id}");
         Assert.Contains("value=\"Before edit\"", html);
         Assert.Contains($"<option selected=\"selected\" value=\"{type}\">Edited</option>", html);
