@@ -37,6 +37,9 @@ public class AdminPages
         await browser.Post(new() { ["DropDownList1"] = type.ToString(), ["FreeTextBox1"] = "<b>untitled</b>", ["Button1"] = "提交" });
         Assert.EndsWith("/admin/add_news.aspx", browser.Url.ToString());
         Assert.Equal(0, Site.Exec("select count(*) from news where classid = @p0", type));
+        Site.Exec("create trigger refuse_insert before insert on news when new.title = 'Refused' begin select raise(abort, 'refused'); end");
+        Assert.Contains("提交失败！", await browser.Post(new() { ["DropDownList1"] = type.ToString(), ["TextBox1"] = "Refused", ["Button1"] = "提交" }));
+        Assert.EndsWith("/admin/add_news.aspx", browser.Url.ToString());
         var html = await browser.Post(new() { ["DropDownList1"] = type.ToString(), ["TextBox1"] = "新闻标题", ["TextBox3"] = "Writer", ["FreeTextBox1"] = "<b>added body</b>", ["Button1"] = "提交" });
         Assert.EndsWith("/admin/main_manage.aspx", browser.Url.ToString());
         Assert.Contains(">新闻标题<", html);
@@ -88,6 +91,10 @@ public class AdminPages
         var html = await browser.Get($"admin/update_news.aspx?id={id}");
         Assert.Contains("value=\"Before edit\"", html);
         Assert.Contains($"<option selected=\"selected\" value=\"{type}\">Edited</option>", html);
+        Site.Exec("create trigger refuse_update before update on news when new.title = 'Refused' begin select raise(abort, 'refused'); end");
+        html = await browser.Post(new() { ["TextBox1"] = "Refused", ["Button1"] = "修改" });
+        Assert.Contains("提交失败！", html);
+        Assert.DoesNotContain("修改成功", html);
         html = await browser.Post(new() { ["TextBox1"] = "After edit", ["DropDownList1"] = "1", ["Button1"] = "修改" });
         Assert.Contains("alert('修改成功！')", html);
         Assert.Equal(1, Site.Exec("select count(*) from news where id = @p0 and title = 'After edit' and classid = 1 and oAuthor = 'author'", id));

@@ -73,6 +73,7 @@ public class FrontPages
         html = await browser.Post(new() { ["Search1$TextBox1"] = "needle inside", ["Search1$Button1"] = "搜索" });
         Assert.Contains(">Haystack<", html);
         Assert.DoesNotContain(">Needle title<", html);
+        Assert.Contains("?id=1&amp;nid=C%2b%2b&amp;Page=1\"", await browser.Get("query.aspx?id=1&nid=C%2B%2B&Page=2"));
     }
 
     [Fact]

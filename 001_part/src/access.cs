@@ -62,12 +62,14 @@ public class access
     /// </summary>
     public static void Dsql(string  sql)
     {
-        SqlConnection conn = new SqlConnection();
-        conn.ConnectionString = connstring;
-        conn.Open();
-        SqlCommand cmd = new SqlCommand(sql, conn);
-        cmd.ExecuteNonQuery();
-        conn.Close();
+        using (SqlConnection conn = new SqlConnection())
+        {
+            conn.ConnectionString = connstring;
+            conn.Open();
+            SqlCommand cmd = new SqlCommand(sql, conn);
+            cmd.ExecuteNonQuery();
+            conn.Close();
+        }
 
     }
 

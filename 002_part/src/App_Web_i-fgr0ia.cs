@@ -42,17 +42,18 @@ public class _Default : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
 
     public string newsindex(int id) {
         string htmlstr = null;
-        SqlConnection connection = new SqlConnection(ConfigurationManager.AppSettings["lorralor"]);
-        connection.Open();
-        SqlCommand comm = new SqlCommand("select TOP 10 * from news where classid='" + id + "' order by id desc"
-                    , connection);
-        SqlDataReader reader = comm.ExecuteReader();
-        while (reader.Read()) {
-            htmlstr += "<li> ● <a href=NewsShow.aspx?id=" + reader["ID"].ToString() + ">"
-                        + HttpUtility.HtmlEncode(SubStr(reader["title"].ToString(), 22)) + "</a></li> \n ";
+        using (SqlConnection connection = new SqlConnection(ConfigurationManager.AppSettings["lorralor"])) {
+            connection.Open();
+            SqlCommand comm = new SqlCommand("select TOP 10 * from news where classid='" + id + "' order by id desc"
+                        , connection);
+            SqlDataReader reader = comm.ExecuteReader();
+            while (reader.Read()) {
+                htmlstr += "<li> ● <a href=NewsShow.aspx?id=" + reader["ID"].ToString() + ">"
+                            + HttpUtility.HtmlEncode(SubStr(reader["title"].ToString(), 22)) + "</a></li> \n ";
+            }
+            reader.Close();
+            connection.Close();
         }
-        reader.Close();
-        connection.Close();
         return htmlstr;
     }
 
@@ -135,7 +136,7 @@ public class query : System.Web.UI.Page, System.Web.SessionState.IRequiresSessio
         }
         ObjPds.CurrentPageIndex = pno - 1;
         Label1.Text = "第" + pno.ToString() + "页";
-        Tid = Request.QueryString["nid"].ToString();
+        Tid = HttpUtility.UrlEncode(Request.QueryString["nid"] ?? "");
         if (!ObjPds.IsFirstPage) {
             Hyperlink2.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + Tid + "&Page=" + System.Convert.ToString((pno - 1));
         }
@@ -207,6 +208,10 @@ public class news : System.Web.UI.Page, System.Web.SessionState.IRequiresSession
             idr = System.Convert.ToInt32(Request.QueryString["id"]).ToString();
             string strz = "select * from type where id=" + idr;
             DataSet ds = access.GDS(strz);
+            if (ds.Tables[0].Rows.Count == 0) {
+                Response.Write("<script>alert('ID传输错误！');location.href='index.aspx';</script>");
+                return;
+            }
             Label4.Text = HttpUtility.HtmlEncode(ds.Tables[0].Rows[0]["class_name"].ToString());
             bind1();
             bind2();
@@ -304,6 +309,10 @@ public class news_show : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
             string Strz10;
             Strz10 = "select * from news where id=" + Auther;
             DataSet ds10 = access.GDS(Strz10);
+            if (ds10.Tables[0].Rows.Count == 0) {
+                Response.Write("<script>alert('ID传输错误！');location.href='index.aspx';</script>");
+                return;
+            }
             string txid;
 
             txid = ds10.Tables[0].Rows[0]["classid"].ToString();
@@ -311,7 +320,9 @@ public class news_show : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
             string Strz;
             Strz = "select * from type where id=" + txid;
             DataSet ds = access.GDS(Strz);
-            Label1.Text = HttpUtility.HtmlEncode(ds.Tables[0].Rows[0]["class_name"].ToString());
+            if (ds.Tables[0].Rows.Count > 0) {
+                Label1.Text = HttpUtility.HtmlEncode(ds.Tables[0].Rows[0]["class_name"].ToString());
+            }
             bind1();
             bind2();
             next();
@@ -343,39 +354,41 @@ public class news_show : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
     public void next() {
         string txtid;
         txtid = Request.QueryString["id"].ToString();
-        SqlConnection conn = new SqlConnection(ConfigurationManager.AppSettings["lorralor"]);
-        conn.Open();
-        SqlCommand comm = new SqlCommand("select top 1 title,id from news  where id>@id", conn);
-        comm.Parameters.AddWithValue("@id", txtid);
-        SqlDataReader reader = comm.ExecuteReader();
-        if (reader.Read()) {
-            HyperLink1.Text = HttpUtility.HtmlEncode(SubStr(reader["title"].ToString(), 20));
-            HyperLink1.NavigateUrl = "NewsShow.aspx?id=" + reader["id"].ToString();
+        using (SqlConnection conn = new SqlConnection(ConfigurationManager.AppSettings["lorralor"])) {
+            conn.Open();
+            SqlCommand comm = new SqlCommand("select top 1 title,id from news  where id>@id order by id", conn);
+            comm.Parameters.AddWithValue("@id", txtid);
+            SqlDataReader reader = comm.ExecuteReader();
+            if (reader.Read()) {
+                HyperLink1.Text = HttpUtility.HtmlEncode(SubStr(reader["title"].ToString(), 20));
+                HyperLink1.NavigateUrl = "NewsShow.aspx?id=" + reader["id"].ToString();
+            }
+            else {
+                HyperLink1.Text = "没有下一篇！";
+            }
+            comm.Dispose();
+            conn.Close();
         }
-        else {
-            HyperLink1.Text = "没有下一篇！";
-        }
-        comm.Dispose();
-        conn.Close();
     }
 
     public void Pre() {
         string ptxtid;
         ptxtid = Request.QueryString["id"].ToString();
-        SqlConnection conn = new SqlConnection(ConfigurationManager.AppSettings["lorralor"]);
-        conn.Open();
-        SqlCommand comm = new SqlCommand("select top 1 title,id from news  where id<@id order by id desc", conn);
-        comm.Parameters.AddWithValue("@id", ptxtid);
-        SqlDataReader reader = comm.ExecuteReader();
-        if (reader.Read()) {
-            HyperLink2.Text = HttpUtility.HtmlEncode(SubStr(reader["title"].ToString(), 20));
-            HyperLink2.NavigateUrl = "NewsShow.aspx?id=" + reader["id"].ToString();
+        using (SqlConnection conn = new SqlConnection(ConfigurationManager.AppSettings["lorralor"])) {
+            conn.Open();
+            SqlCommand comm = new SqlCommand("select top 1 title,id from news  where id<@id order by id desc", conn);
+            comm.Parameters.AddWithValue("@id", ptxtid);
+            SqlDataReader reader = comm.ExecuteReader();
+            if (reader.Read()) {
+                HyperLink2.Text = HttpUtility.HtmlEncode(SubStr(reader["title"].ToString(), 20));
+                HyperLink2.NavigateUrl = "NewsShow.aspx?id=" + reader["id"].ToString();
+            }
+            else {
+                HyperLink2.Text = "没有上一篇！";
+            }
+            comm.Dispose();
+            conn.Close();
         }
-        else {
-            HyperLink2.Text = "没有上一篇！";
-        }
-        comm.Dispose();
-        conn.Close();
     }
 
     public string SubStr(string sString, int nLeng) {

@@ -21,18 +21,20 @@ public class search : System.Web.UI.UserControl
         // reset before Button1_Click reads it.
         if (!IsPostBack)
         {
-            SqlConnection myConn = new SqlConnection(ConfigurationManager.AppSettings["oyaya"]);
-            myConn.Open();
-            // Highest id first, so it is preselected.
-            string sql = "select * from type order by id desc";
-            SqlDataAdapter sda = new SqlDataAdapter(sql, myConn);
-            DataSet da = new DataSet();
-            sda.Fill(da, "type");
-            DropDownList1.DataSource = da.Tables[0].DefaultView;
-            DropDownList1.DataTextField = "class_name";
-            DropDownList1.DataValueField = "ID";
-            DropDownList1.DataBind();
-            myConn.Close(); 
+            using (SqlConnection myConn = new SqlConnection(ConfigurationManager.AppSettings["oyaya"]))
+            {
+                myConn.Open();
+                // Highest id first, so it is preselected.
+                string sql = "select * from type order by id desc";
+                SqlDataAdapter sda = new SqlDataAdapter(sql, myConn);
+                DataSet da = new DataSet();
+                sda.Fill(da, "type");
+                DropDownList1.DataSource = da.Tables[0].DefaultView;
+                DropDownList1.DataTextField = "class_name";
+                DropDownList1.DataValueField = "ID";
+                DropDownList1.DataBind();
+                myConn.Close(); 
+            }
         }
     }
     protected void Button1_Click(object sender, EventArgs e)

@@ -17,18 +17,20 @@ public partial class admin_add_news : System.Web.UI.Page
         if (!IsPostBack)
         {
             login.pd();
-            SqlConnection conn = new SqlConnection(ConfigurationManager.AppSettings["oyaya"]);
-            conn.Open();
-            string sql = "select * from type order by id desc";
-            SqlDataAdapter adap = new SqlDataAdapter(sql, conn);
+            using (SqlConnection conn = new SqlConnection(ConfigurationManager.AppSettings["oyaya"]))
+            {
+                conn.Open();
+                string sql = "select * from type order by id desc";
+                SqlDataAdapter adap = new SqlDataAdapter(sql, conn);
 
-            DataSet ds = new DataSet();
-            adap.Fill(ds, "type");
-            DropDownList1.DataSource = ds.Tables[0].DefaultView;
-            DropDownList1.DataTextField = "class_name";
-            DropDownList1.DataValueField = "ID";
-            DropDownList1.DataBind();
-            conn.Close();
+                DataSet ds = new DataSet();
+                adap.Fill(ds, "type");
+                DropDownList1.DataSource = ds.Tables[0].DefaultView;
+                DropDownList1.DataTextField = "class_name";
+                DropDownList1.DataValueField = "ID";
+                DropDownList1.DataBind();
+                conn.Close();
+            }
         }
 
     }
@@ -53,19 +55,16 @@ public partial class admin_add_news : System.Web.UI.Page
             catch
             {
                 Label1.Text = "<div class=\"boxdiv\">提交失败！</div>";
-
+                return;
             }
-            finally
-            {
-                Label1.Text = "<div class=\"boxdiv\">提交成功！</div>";
-                TextBox4.Text = null;
-                TextBox1.Text = null;
-                TextBox2.Text = null;
-                TextBox3.Text = null;
-                FreeTextBox1.Text = null;
-                Image1.ImageUrl = "~/images/nonebig.gif";
-                Response.Redirect("main_manage.aspx");
-            }
+            Label1.Text = "<div class=\"boxdiv\">提交成功！</div>";
+            TextBox4.Text = null;
+            TextBox1.Text = null;
+            TextBox2.Text = null;
+            TextBox3.Text = null;
+            FreeTextBox1.Text = null;
+            Image1.ImageUrl = "~/images/nonebig.gif";
+            Response.Redirect("main_manage.aspx");
         }
     }
     protected void Button2_Click(object sender, EventArgs e)

@@ -25,6 +25,11 @@ public partial class admin_update_news : System.Web.UI.Page
             string sql = "select * from news where id=" + id;
 
             DataSet ds = access.GDS(sql);
+            if (ds.Tables[0].Rows.Count == 0)
+            {
+                Response.Write("<script>alert('ID传输错误！');location.href='main_manage.aspx';</script>");
+                return;
+            }
 
             TextBox1.Text = ds.Tables[0].Rows[0]["title"].ToString();
             TextBox2.Text = ds.Tables[0].Rows[0]["oSource"].ToString();
@@ -57,7 +62,11 @@ public partial class admin_update_news : System.Web.UI.Page
         DropDownList1.DataTextField = "class_name";
         DropDownList1.DataValueField = "id";
         DropDownList1.DataBind();
-        DropDownList1.Items.FindByValue(Str).Selected = true;
+        ListItem item = DropDownList1.Items.FindByValue(Str);
+        if (item != null)
+        {
+            item.Selected = true;
+        }
     }
 
     protected void Button1_Click(object sender, EventArgs e)
@@ -81,11 +90,9 @@ public partial class admin_update_news : System.Web.UI.Page
             catch
             {
                 Label1.Text = "<div class=\"boxdiv\">提交失败！</div>";
+                return;
             }
-            finally
-            {
-                Response.Write("<script>alert('修改成功！');location.href='main_manage.aspx';</script>");
-            }
+            Response.Write("<script>alert('修改成功！');location.href='main_manage.aspx';</script>");
 
         }
 
