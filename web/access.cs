@@ -21,7 +21,7 @@ public class access
 	/// <summary>
 	/// 连接字符
 	/// </summary>
-	public static string  connstring=ConfigurationManager.AppSettings["lorralor"];
+	public static string  connstring=ConfigurationManager.AppSettings["ConnectionString"];
 	/// <summary>
 	/// 得到数据集
 	/// </summary>

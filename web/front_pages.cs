@@ -42,7 +42,7 @@ public class _Default : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
 
     public string newsindex(int id) {
         string htmlstr = null;
-        using (SqlConnection connection = new SqlConnection(ConfigurationManager.AppSettings["lorralor"])) {
+        using (SqlConnection connection = new SqlConnection(ConfigurationManager.AppSettings["ConnectionString"])) {
             connection.Open();
             SqlCommand comm = new SqlCommand("select TOP 10 * from news where classid='" + id + "' order by id desc"
                         , connection);
@@ -354,7 +354,7 @@ public class news_show : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
     public void next() {
         string txtid;
         txtid = Request.QueryString["id"].ToString();
-        using (SqlConnection conn = new SqlConnection(ConfigurationManager.AppSettings["lorralor"])) {
+        using (SqlConnection conn = new SqlConnection(ConfigurationManager.AppSettings["ConnectionString"])) {
             conn.Open();
             SqlCommand comm = new SqlCommand("select top 1 title,id from news  where id>@id order by id", conn);
             comm.Parameters.AddWithValue("@id", txtid);
@@ -374,7 +374,7 @@ public class news_show : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
     public void Pre() {
         string ptxtid;
         ptxtid = Request.QueryString["id"].ToString();
-        using (SqlConnection conn = new SqlConnection(ConfigurationManager.AppSettings["lorralor"])) {
+        using (SqlConnection conn = new SqlConnection(ConfigurationManager.AppSettings["ConnectionString"])) {
             conn.Open();
             SqlCommand comm = new SqlCommand("select top 1 title,id from news  where id<@id order by id desc", conn);
             comm.Parameters.AddWithValue("@id", ptxtid);

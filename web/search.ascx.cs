@@ -21,7 +21,7 @@ public class search : System.Web.UI.UserControl
         // reset before Button1_Click reads it.
         if (!IsPostBack)
         {
-            using (SqlConnection myConn = new SqlConnection(ConfigurationManager.AppSettings["oyaya"]))
+            using (SqlConnection myConn = new SqlConnection(ConfigurationManager.AppSettings["ConnectionString"]))
             {
                 myConn.Open();
                 // Highest id first, so it is preselected.

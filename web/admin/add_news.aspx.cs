@@ -17,7 +17,7 @@ public partial class admin_add_news : System.Web.UI.Page
         if (!IsPostBack)
         {
             login.pd();
-            using (SqlConnection conn = new SqlConnection(ConfigurationManager.AppSettings["oyaya"]))
+            using (SqlConnection conn = new SqlConnection(ConfigurationManager.AppSettings["ConnectionString"]))
             {
                 conn.Open();
                 string sql = "select * from type order by id desc";
