@@ -118,16 +118,16 @@ public class query : System.Web.UI.Page, System.Web.SessionState.IRequiresSessio
         PagedDataSource  ObjPds = new PagedDataSource();
         ObjPds.DataSource = access.GDS(strz).Tables[0].DefaultView;
         ObjPds.AllowPaging = true;
-        System.String tt;
+        System.String RecordCount;
         System.String RPageCount;
         int pno;
-        System.String Tid;
+        System.String EncodedKeyword;
 
-        tt = ObjPds.DataSourceCount.ToString();
+        RecordCount = ObjPds.DataSourceCount.ToString();
         ObjPds.PageSize = 5;
         RPageCount = ObjPds.PageCount.ToString();
         Label2.Text = "(共" + RPageCount + "页，";
-        Label3.Text = tt + "条)";
+        Label3.Text = RecordCount + "条)";
         if ((Request.QueryString["Page"] != null)) {
             pno = System.Convert.ToInt32(Request.QueryString["Page"]);
         }
@@ -136,18 +136,18 @@ public class query : System.Web.UI.Page, System.Web.SessionState.IRequiresSessio
         }
         ObjPds.CurrentPageIndex = pno - 1;
         Label1.Text = "第" + pno.ToString() + "页";
-        Tid = HttpUtility.UrlEncode(Request.QueryString["nid"] ?? "");
+        EncodedKeyword = HttpUtility.UrlEncode(Request.QueryString["nid"] ?? "");
         if (!ObjPds.IsFirstPage) {
-            Hyperlink2.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + Tid + "&Page=" + System.Convert.ToString((pno - 1));
+            Hyperlink2.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + EncodedKeyword + "&Page=" + System.Convert.ToString((pno - 1));
         }
         if (!ObjPds.IsLastPage) {
-            Hyperlink3.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + Tid + "&Page=" + System.Convert.ToString((pno + 1));
+            Hyperlink3.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + EncodedKeyword + "&Page=" + System.Convert.ToString((pno + 1));
         }
         if (!ObjPds.IsFirstPage) {
-            HyperLink1.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + Tid + "&Page=1";
+            HyperLink1.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + EncodedKeyword + "&Page=1";
         }
         if (!ObjPds.IsLastPage) {
-            Hyperlink4.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + Tid + "&Page=" + RPageCount + "";
+            Hyperlink4.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + EncodedKeyword + "&Page=" + RPageCount + "";
         }
         GridView1.DataSource = ObjPds;
         GridView1.DataBind();
@@ -232,14 +232,14 @@ public class news : System.Web.UI.Page, System.Web.SessionState.IRequiresSession
         PagedDataSource  ObjPds = new PagedDataSource();
         ObjPds.DataSource = access.GDS(strz).Tables[0].DefaultView;
         ObjPds.AllowPaging = true;
-        System.String tt;
+        System.String RecordCount;
         System.String RPageCount;
         int pno;
-        tt = ObjPds.DataSourceCount.ToString();
+        RecordCount = ObjPds.DataSourceCount.ToString();
         ObjPds.PageSize = 5;
         RPageCount = ObjPds.PageCount.ToString();
         Label2.Text = "(共" + RPageCount + "页，";
-        Label3.Text = tt + "条)";
+        Label3.Text = RecordCount + "条)";
         if ((Request.QueryString["Page"] != null)) {
             pno = System.Convert.ToInt32(Request.QueryString["Page"]);
         }
@@ -297,7 +297,7 @@ public class news_show : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
 
     protected System.Web.UI.HtmlControls.HtmlForm form1;
 
-    private string Auther;
+    private string NewsId;
 
     protected void Page_Load(object sender, EventArgs e) {
         if ((Request.QueryString["id"] == null)) {
@@ -305,9 +305,9 @@ public class news_show : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
             return;
         }
         if ((!IsPostBack)) {
-            Auther = System.Convert.ToInt32(Request.QueryString["id"]).ToString();
+            NewsId = System.Convert.ToInt32(Request.QueryString["id"]).ToString();
             string Strz10;
-            Strz10 = "select * from news where id=" + Auther;
+            Strz10 = "select * from news where id=" + NewsId;
             DataSet ds10 = access.GDS(Strz10);
             if (ds10.Tables[0].Rows.Count == 0) {
                 Response.Write("<script>alert('ID传输错误！');location.href='index.aspx';</script>");
@@ -341,13 +341,13 @@ public class news_show : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
     }
 
     private void bind1() {
-        string sql = "select * from news where id = " + Auther;
+        string sql = "select * from news where id = " + NewsId;
         Repeater1.DataSource = access.GDS(sql);
         Repeater1.DataBind();
     }
 
     private void bind2() {
-        string sqlstr = "update news set hklick=hklick + 1 where id = " + Auther;
+        string sqlstr = "update news set hklick=hklick + 1 where id = " + NewsId;
         access.Dsql(sqlstr);
     }
 

@@ -27,9 +27,9 @@ public class search : System.Web.UI.UserControl
                 // Highest id first, so it is preselected.
                 string sql = "select * from type order by id desc";
                 SqlDataAdapter sda = new SqlDataAdapter(sql, myConn);
-                DataSet da = new DataSet();
-                sda.Fill(da, "type");
-                DropDownList1.DataSource = da.Tables[0].DefaultView;
+                DataSet ds = new DataSet();
+                sda.Fill(ds, "type");
+                DropDownList1.DataSource = ds.Tables[0].DefaultView;
                 DropDownList1.DataTextField = "class_name";
                 DropDownList1.DataValueField = "ID";
                 DropDownList1.DataBind();
