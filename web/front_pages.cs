@@ -23,8 +23,8 @@ public class _Default : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
 
     protected System.Web.UI.HtmlControls.HtmlForm form1;
 
-    protected void Page_Load(object sender, System.EventArgs e) {
-        if ((!IsPostBack)) {
+    protected void Page_Load(object sender, EventArgs e) {
+        if (!IsPostBack) {
             string strz = "select TOP 9 * from type  order by id desc";
             DataSet dsType = access.GDS(strz);
             DataList2.DataSource = dsType;
@@ -95,9 +95,9 @@ public class query : System.Web.UI.Page, System.Web.SessionState.IRequiresSessio
 
     protected System.Web.UI.HtmlControls.HtmlForm form1;
 
-    protected void Page_Load(object sender, System.EventArgs e) {
-        if ((!IsPostBack)) {
-            if ((Request.QueryString["id"] != null)) {
+    protected void Page_Load(object sender, EventArgs e) {
+        if (!IsPostBack) {
+            if (Request.QueryString["id"] != null) {
                 bind();
             }
             else {
@@ -109,7 +109,7 @@ public class query : System.Web.UI.Page, System.Web.SessionState.IRequiresSessio
     private void bind() {
         string strz;
         string keyword = (Request.QueryString["nid"] ?? "").Replace("'", "''");
-        if ((Request.QueryString["id"] == "1")) {
+        if (Request.QueryString["id"] == "1") {
             strz = "SELECT * FROM news where  title like '%" + keyword + "%'  order by id desc";
         }
         else {
@@ -118,18 +118,18 @@ public class query : System.Web.UI.Page, System.Web.SessionState.IRequiresSessio
         PagedDataSource  ObjPds = new PagedDataSource();
         ObjPds.DataSource = access.GDS(strz).Tables[0].DefaultView;
         ObjPds.AllowPaging = true;
-        System.String RecordCount;
-        System.String RPageCount;
+        string RecordCount;
+        string RPageCount;
         int pno;
-        System.String EncodedKeyword;
+        string EncodedKeyword;
 
         RecordCount = ObjPds.DataSourceCount.ToString();
         ObjPds.PageSize = 5;
         RPageCount = ObjPds.PageCount.ToString();
         Label2.Text = "(共" + RPageCount + "页，";
         Label3.Text = RecordCount + "条)";
-        if ((Request.QueryString["Page"] != null)) {
-            pno = System.Convert.ToInt32(Request.QueryString["Page"]);
+        if (Request.QueryString["Page"] != null) {
+            pno = Convert.ToInt32(Request.QueryString["Page"]);
         }
         else {
             pno = 1;
@@ -138,16 +138,16 @@ public class query : System.Web.UI.Page, System.Web.SessionState.IRequiresSessio
         Label1.Text = "第" + pno.ToString() + "页";
         EncodedKeyword = HttpUtility.UrlEncode(Request.QueryString["nid"] ?? "");
         if (!ObjPds.IsFirstPage) {
-            Hyperlink2.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + EncodedKeyword + "&Page=" + System.Convert.ToString((pno - 1));
+            Hyperlink2.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + EncodedKeyword + "&Page=" + Convert.ToString(pno - 1);
         }
         if (!ObjPds.IsLastPage) {
-            Hyperlink3.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + EncodedKeyword + "&Page=" + System.Convert.ToString((pno + 1));
+            Hyperlink3.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + EncodedKeyword + "&Page=" + Convert.ToString(pno + 1);
         }
         if (!ObjPds.IsFirstPage) {
-            HyperLink1.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + EncodedKeyword + "&Page=1";
+            HyperLink1.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + EncodedKeyword + "&Page=1";
         }
         if (!ObjPds.IsLastPage) {
-            Hyperlink4.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + EncodedKeyword + "&Page=" + RPageCount + "";
+            Hyperlink4.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + EncodedKeyword + "&Page=" + RPageCount + "";
         }
         GridView1.DataSource = ObjPds;
         GridView1.DataBind();
@@ -198,14 +198,14 @@ public class news : System.Web.UI.Page, System.Web.SessionState.IRequiresSession
     protected System.Web.UI.HtmlControls.HtmlForm form1;
 
     protected void Page_Load(object sender, EventArgs e) {
-        if ((Request.QueryString["id"] == null)) {
+        if (Request.QueryString["id"] == null) {
             Response.Write("<script>alert('ID传输错误！');location.href='index.aspx';</script>");
             return;
         }
-        if ((!IsPostBack)) {
+        if (!IsPostBack) {
             string idr;
 
-            idr = System.Convert.ToInt32(Request.QueryString["id"]).ToString();
+            idr = Convert.ToInt32(Request.QueryString["id"]).ToString();
             string strz = "select * from type where id=" + idr;
             DataSet ds = access.GDS(strz);
             if (ds.Tables[0].Rows.Count == 0) {
@@ -222,7 +222,7 @@ public class news : System.Web.UI.Page, System.Web.SessionState.IRequiresSession
         string tid;
         string strz;
 
-        if ((Request.QueryString["id"] == null)) {
+        if (Request.QueryString["id"] == null) {
             strz = "select * from news";
         }
         else {
@@ -232,16 +232,16 @@ public class news : System.Web.UI.Page, System.Web.SessionState.IRequiresSession
         PagedDataSource  ObjPds = new PagedDataSource();
         ObjPds.DataSource = access.GDS(strz).Tables[0].DefaultView;
         ObjPds.AllowPaging = true;
-        System.String RecordCount;
-        System.String RPageCount;
+        string RecordCount;
+        string RPageCount;
         int pno;
         RecordCount = ObjPds.DataSourceCount.ToString();
         ObjPds.PageSize = 5;
         RPageCount = ObjPds.PageCount.ToString();
         Label2.Text = "(共" + RPageCount + "页，";
         Label3.Text = RecordCount + "条)";
-        if ((Request.QueryString["Page"] != null)) {
-            pno = System.Convert.ToInt32(Request.QueryString["Page"]);
+        if (Request.QueryString["Page"] != null) {
+            pno = Convert.ToInt32(Request.QueryString["Page"]);
         }
         else {
             pno = 1;
@@ -249,16 +249,16 @@ public class news : System.Web.UI.Page, System.Web.SessionState.IRequiresSession
         ObjPds.CurrentPageIndex = pno - 1;
         Label1.Text = "第" + pno.ToString() + "页";
         if (!ObjPds.IsFirstPage) {
-            Hyperlink2.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&Page=" + System.Convert.ToString((pno - 1));
+            Hyperlink2.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + Convert.ToInt32(Request.QueryString["id"]) + "&Page=" + Convert.ToString(pno - 1);
         }
         if (!ObjPds.IsLastPage) {
-            Hyperlink3.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&Page=" + System.Convert.ToString((pno + 1));
+            Hyperlink3.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + Convert.ToInt32(Request.QueryString["id"]) + "&Page=" + Convert.ToString(pno + 1);
         }
         if (!ObjPds.IsFirstPage) {
-            HyperLink1.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&Page=1";
+            HyperLink1.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + Convert.ToInt32(Request.QueryString["id"]) + "&Page=1";
         }
         if (!ObjPds.IsLastPage) {
-            Hyperlink4.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + System.Convert.ToInt32(Request.QueryString["id"]) + "&Page=" + RPageCount + "";
+            Hyperlink4.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + Convert.ToInt32(Request.QueryString["id"]) + "&Page=" + RPageCount + "";
         }
         DataList1.DataSource = ObjPds;
         DataList1.DataBind();
@@ -300,12 +300,12 @@ public class news_show : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
     private string NewsId;
 
     protected void Page_Load(object sender, EventArgs e) {
-        if ((Request.QueryString["id"] == null)) {
+        if (Request.QueryString["id"] == null) {
             Response.Write("<script>alert('ID传输错误！');location.href='index.aspx';</script>");
             return;
         }
-        if ((!IsPostBack)) {
-            NewsId = System.Convert.ToInt32(Request.QueryString["id"]).ToString();
+        if (!IsPostBack) {
+            NewsId = Convert.ToInt32(Request.QueryString["id"]).ToString();
             string Strz10;
             Strz10 = "select * from news where id=" + NewsId;
             DataSet ds10 = access.GDS(Strz10);
@@ -392,7 +392,7 @@ public class news_show : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
     }
 
     public string SubStr(string sString, int nLeng) {
-        if ((sString.Length <= nLeng)) {
+        if (sString.Length <= nLeng) {
             return sString;
         }
         string sNewStr = sString.Substring(0, nLeng);
