@@ -226,7 +226,7 @@ public class news : System.Web.UI.Page, System.Web.SessionState.IRequiresSession
             strz = "select * from news";
         }
         else {
-            tid = Request["id"].ToString().Replace("'", "''");
+            tid = Request["id"].Replace("'", "''");
             strz = "select * from news where classid='" + tid + "' order by id desc";
         }
         PagedDataSource  ObjPds = new PagedDataSource();
@@ -353,7 +353,7 @@ public class news_show : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
 
     public void next() {
         string txtid;
-        txtid = Request.QueryString["id"].ToString();
+        txtid = Request.QueryString["id"];
         using (SqlConnection conn = new SqlConnection(ConfigurationManager.AppSettings["ConnectionString"])) {
             conn.Open();
             SqlCommand comm = new SqlCommand("select top 1 title,id from news  where id>@id order by id", conn);
@@ -373,7 +373,7 @@ public class news_show : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
 
     public void Pre() {
         string ptxtid;
-        ptxtid = Request.QueryString["id"].ToString();
+        ptxtid = Request.QueryString["id"];
         using (SqlConnection conn = new SqlConnection(ConfigurationManager.AppSettings["ConnectionString"])) {
             conn.Open();
             SqlCommand comm = new SqlCommand("select top 1 title,id from news  where id<@id order by id desc", conn);

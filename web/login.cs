@@ -27,8 +27,8 @@ public class login
         // A null user name or password is sent as an empty string, because a parameter whose value
         // is null is treated as not supplied.
         DataTable admin =access.GDS(sql,
-            new SqlParameter("@admin", (object)usn ?? string.Empty),
-            new SqlParameter("@password", (object)pwd ?? string.Empty)).Tables[0];
+            new SqlParameter("@admin", usn ?? string.Empty),
+            new SqlParameter("@password", pwd ?? string.Empty)).Tables[0];
         if (admin.Rows.Count > 0)
         {
             // Only the id of the first matching row is kept in the session.

@@ -75,7 +75,7 @@ public partial class admin_add_news : System.Web.UI.Page
             try
             {
 
-                string str = System.IO.Path.GetExtension(FileUpload1.FileName).ToString().ToLower();//获取扩展名并转小写
+                string str = System.IO.Path.GetExtension(FileUpload1.FileName).ToLower();//获取扩展名并转小写
                 string filename = DateTime.Now.ToString("yyyyMMddHHmmss") + str;//根据日期时间生成文件名
 
                 if (str == ".jpg" || str == ".bmp" || str == ".png" || str == ".gif")//判断是否是指定的图片类型
@@ -90,7 +90,7 @@ public partial class admin_add_news : System.Web.UI.Page
             }
             catch (Exception ex)
             {
-                Label1.Text = "发生错误：" + ex.Message.ToString();//错误提示
+                Label1.Text = "发生错误：" + ex.Message;//错误提示
             }
         }
         else

@@ -15,7 +15,7 @@ public partial class admin_update_news : System.Web.UI.Page
         {
             login.pd();
             int newsId;
-            if (Request.QueryString["id"] == null || !int.TryParse(Request.QueryString["id"].ToString(), out newsId))
+            if (Request.QueryString["id"] == null || !int.TryParse(Request.QueryString["id"], out newsId))
             {
                 Response.Write("<script>alert('ID传输错误！');location.href='main_manage.aspx';</script>");
                 return;
@@ -82,7 +82,7 @@ public partial class admin_update_news : System.Web.UI.Page
                 string oAuthor = TextBox3.Text;
                 string contents = FreeTextBox1.Text;
       
-                string sql = "update news set "+ "classid='" + sqlStr(classid) + "',title='" + sqlStr(title) + "',contents='" + sqlStr(contents) + "',oSource='"+ sqlStr(oSource) + "',oAuthor='" + sqlStr(oAuthor) +"',picurl='"+sqlStr(picurl)+"' where id= "+int.Parse(Request.QueryString["id"].ToString())+"";
+                string sql = "update news set "+ "classid='" + sqlStr(classid) + "',title='" + sqlStr(title) + "',contents='" + sqlStr(contents) + "',oSource='"+ sqlStr(oSource) + "',oAuthor='" + sqlStr(oAuthor) +"',picurl='"+sqlStr(picurl)+"' where id= "+int.Parse(Request.QueryString["id"])+"";
                 access.Dsql(sql);
 
             }
@@ -105,7 +105,7 @@ public partial class admin_update_news : System.Web.UI.Page
 
             try
             {
-                string str = System.IO.Path.GetExtension(FileUpload1.FileName).ToString().ToLower();//获取扩展名并转小写
+                string str = System.IO.Path.GetExtension(FileUpload1.FileName).ToLower();//获取扩展名并转小写
 
                 string filename = DateTime.Now.ToString("yyyyMMddHHmmss") + str;//根据日期时间生成文件名
 
@@ -125,7 +125,7 @@ public partial class admin_update_news : System.Web.UI.Page
             }
             catch (Exception ex)
             {
-                Label1.Text = "发生错误：" + ex.Message.ToString();//错误提示
+                Label1.Text = "发生错误：" + ex.Message;//错误提示
             }
         }
         else
